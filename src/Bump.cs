@@ -32,6 +32,6 @@ public class Bump : MonoBehaviour {
 	}
 
 	void FadeOut() {
-		ScaleOut.Add (icePackAnimation, .3f);
+		ScaleOut.Add (icePackAnimation, .3f, iTween.EaseType.linear);
 	}
 }

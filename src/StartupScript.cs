@@ -17,7 +17,7 @@ public class StartupScript : MonoBehaviour
         if (!GooglePlayDownloader.RunningOnAndroid())
         {
             //Running in editor or on IOS
-            string p = GooglePlayDownloader.GetExpansionFilePath();
+            string p = expPath = GooglePlayDownloader.GetExpansionFilePath();
             string main = GooglePlayDownloader.GetMainOBBPath(p);
             string patch = GooglePlayDownloader.GetPatchOBBPath(p);
             if (main == null || patch == null)

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The host's part in a test: a fresh data folder, the prefabs the game loads from Resources, the
+/// scene hook that records (and builds) each level, and helpers that build objects as the editor
+/// would.
+/// </summary>
+public class Scene : IDisposable
+{
+	public readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	public readonly List<string> levels = new List<string>();
+	public readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+	public UILabel encouragement;
+
+	public Scene()
+	{
+		Directory.CreateDirectory(data);
+		Host.Reset(data);
+		Host.SceneHook = level => { levels.Add(level); Action build; if (builders.TryGetValue(level, out build)) build(); };
+		User.UserId = "default";
+		HomeScreen.IAP1 = HomeScreen.IAP2 = HomeScreen.IAP3 = false;
+		GoogleIABListener.items.Clear();
+		UICamera.hoveredObject = null;
+		Host.RegisterResource("LoadingUI", LoadingUI());
+		Host.RegisterResource("TalkTime", TalkTimePrefab());
+		encouragement = Add<UILabel>("Encouragement");
+		Add<TutorialEncorage>("TutorialEncorage").label = encouragement;
+		encouragement.gameObject.SetActive(false);
+	}
+
+	public void Dispose()
+	{
+		try { Directory.Delete(data, true); } catch (IOException) { }
+	}
+
+	public void Frames(int count) { for (int i = 0; i < count; i++) Host.Step(); }
+	public void Run(float seconds) { Host.Run(seconds); }
+	public string Level { get { return levels.Count == 0 ? null : levels[levels.Count - 1]; } }
+
+	/// <summary>Runs frames until the level has loaded (at most ten seconds).</summary>
+	public bool RunUntilLevel(string level)
+	{
+		for (int i = 0; i < 300 && Level != level; i++) Host.Step();
+		return Level == level;
+	}
+
+	/// <summary>Makes a profile and makes it the current one.</summary>
+	public void Profile(string name)
+	{
+		User.UserId = name;
+		User.Save();
+	}
+
+	public static GameObject Go(string name, GameObject parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		return go;
+	}
+
+	public static T Add<T>(string name, GameObject parent = null) where T : Component { return Go(name, parent).AddComponent<T>(); }
+	public static T Add<T>(string name, Component parent) where T : Component { return Add<T>(name, parent.gameObject); }
+
+	public static Sprite Sprite(string name, int width = 10, int height = 10)
+	{
+		Sprite sprite = UnityEngine.Sprite.Create(new Texture2D(width, height), new Rect(0, 0, width, height), Vector2.zero);
+		sprite.name = name;
+		return sprite;
+	}
+
+	/// <summary>A tutorial with the given id, sending its messages to the subscriber.</summary>
+	public static Tutorial Tutorial(string id, GameObject subscriber = null, bool active = true)
+	{
+		Tutorial t = Add<Tutorial>(id + " tutorial");
+		t.id = id;
+		t.messageSubscriber = subscriber;
+		t.messageLabel = Add<UILabel>("Message", t);
+		t.gameObject.SetActive(active);
+		return t;
+	}
+
+	/// <summary>Presses talk time's button on the talk time that is open.</summary>
+	public static void PressTalkTimeButton()
+	{
+		UICamera.Click(UnityEngine.Object.FindObjectOfType<TalkTimeUI>().gameObject);
+	}
+
+	static GameObject LoadingUI()
+	{
+		GameObject ui = Host.Prefab("LoadingUI");
+		LoadingScreen loading = ui.AddComponent<LoadingScreen>();
+		loading.bgSpr = Add<UI2DSprite>("Background", ui);
+		loading.loadingWheel = Go("LoadingWheel", ui);
+		return ui;
+	}
+
+	static GameObject TalkTimePrefab()
+	{
+		GameObject root = Host.Prefab("TalkTime");
+		TalkTime talkTime = root.AddComponent<TalkTime>();
+		talkTime.uiInstance = Add<TalkTimeUI>("Button", root);
+		talkTime.uiInstance.buttonLabel = Add<UILabel>("Label", talkTime.uiInstance);
+		talkTime.uiInstance.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(talkTime.uiInstance, "ButtonPressed"));
+		return root;
+	}
+}
