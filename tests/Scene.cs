@@ -73,6 +73,51 @@ public class Scene : IDisposable
 		return sprite;
 	}
 
+	/// <summary>
+	/// Art for an avatar: slots Hat, Hair and Body; skin attachments "&lt;slot&gt;_&lt;item&gt;"; an
+	/// animation whose attachment keys are "001_Hat" and "002_Hair".
+	/// </summary>
+	public static Spine.SkeletonData AvatarSkeleton()
+	{
+		Spine.SkeletonData data = new Spine.SkeletonData();
+		string[][] items = { new[] { "red", "blue", "newcrown" }, new[] { "long", "short" }, new[] { "plain" } };
+		string[] slots = { "Hat", "Hair", "Body" };
+		for (int i = 0; i < slots.Length; i++)
+		{
+			data.Slots.Add(new Spine.SlotData(slots[i]));
+			foreach (string item in items[i]) data.DefaultSkin.AddAttachment(i, slots[i] + "_" + item);
+		}
+		Spine.Animation idle = new Spine.Animation("Idle", 1);
+		idle.Timelines.Add(new Spine.AttachmentTimeline { SlotIndex = 0, AttachmentNames = new[] { "001_Hat", "Hat_red" } });
+		idle.Timelines.Add(new Spine.AttachmentTimeline { SlotIndex = 1, AttachmentNames = new[] { "002_Hair" } });
+		data.Animations.Add(idle);
+		return data;
+	}
+
+	/// <summary>An avatar prefab as the editor would make it: a dresser on its skeleton, wearing a red hat.</summary>
+	public static GameObject AvatarPrefab(bool init = false)
+	{
+		GameObject prefab = Host.Prefab("Avatar");
+		AvatarDresserOn(prefab, init);
+		return prefab;
+	}
+
+	public static EldeRex.Avatar.AvatarDresser AvatarDresserOn(GameObject go, bool init)
+	{
+		EldeRex.Avatar.AvatarDresser dresser = go.AddComponent<EldeRex.Avatar.AvatarDresser>();
+		dresser.skeletonAnimation = go.AddComponent<SkeletonAnimation>();
+		dresser.skeletonAnimation.skeletonDataAsset = new SkeletonDataAsset { skeletonData = AvatarSkeleton() };
+		dresser.init = init;
+		dresser.emotion = "happy";
+		foreach (string slot in new[] { "Hat", "Hair", "SkinOptions", "HairOptions" })
+			dresser.clothingSlots.Add(new EldeRex.Avatar.AvatarClothingSlot { slotName = slot, title = slot + " title", item = slot == "Hat" ? "red" : "" });
+		dresser.skinTints.Add(new EldeRex.Avatar.AvatarBuilderSkinTint { skinColor = new Color(0.8f, 0.6f, 0.4f), buttonColor = Color.white });
+		dresser.hairTints.Add(new EldeRex.Avatar.AvatarBuilderSkinTint { skinColor = new Color(0.2f, 0.1f, 0f) });
+		dresser.skinSlots.Add("Body");
+		dresser.hairSlots.Add("Hair");
+		return dresser;
+	}
+
 	/// <summary>A tutorial with the given id, sending its messages to the subscriber.</summary>
 	public static Tutorial Tutorial(string id, GameObject subscriber = null, bool active = true)
 	{

@@ -10,7 +10,8 @@ public static class SoundManager
 {
 	public delegate void SongCallBack();
 
-	static readonly List<AudioSource> playing = new List<AudioSource>();
+	/// <summary>The sounds playing now, newest last.</summary>
+	public static readonly List<AudioSource> playing = new List<AudioSource>();
 	static readonly Dictionary<string, AudioSource> capped = new Dictionary<string, AudioSource>();
 	public static string connection;
 
