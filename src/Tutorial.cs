@@ -15,9 +15,8 @@ public class Tutorial : MonoBehaviour
 	/// <summary>Message sent to the subscriber when the step of the same index shows; empty for none.</summary>
 	public List<string> stepMessages = new List<string>();
 
-	private string[] messages = new string[0];
+	private string[] messages;
 	private int currentMessage = -1;
-	private bool open;
 
 	/// <summary>Finds the scene's tutorial with this id, active or not.</summary>
 	public static Tutorial GetTutorialFromId(string tutorialId)
@@ -33,36 +32,37 @@ public class Tutorial : MonoBehaviour
 
 	void Start()
 	{
-		if (showOnStart && !open)
+		if (showOnStart && currentMessage < 0)
 			ShowTutorial();
 	}
 
+	/// <summary>Shows the first message.</summary>
 	public void ShowTutorial()
 	{
-		messages = StringStore.Instance.GetStrings(id);
-		gameObject.SetActive(true);
-		open = true;
-		Send("TutorialOpened");
 		currentMessage = -1;
 		ShowNextMessage();
 	}
 
 	/// <summary>
-	/// Moves on to the next message; after the last one the dialog hides and closes. A tutorial that
-	/// is not showing stays as it is.
+	/// Shows the next message (the first, opening the dialog, if none has shown yet); after the last
+	/// one the dialog hides and closes, and later calls do nothing until it is shown again.
 	/// </summary>
 	public void ShowNextMessage()
 	{
-		if (!open)
+		if (messages == null)
+			messages = StringStore.Instance.GetStrings(id);
+		if (currentMessage >= messages.Length)
 			return;
 		currentMessage++;
-		if (currentMessage >= messages.Length)
+		if (currentMessage == messages.Length)
 		{
-			open = false;
 			gameObject.SetActive(false);
 			Send("TutorialDialogClosed");
 			return;
 		}
+		gameObject.SetActive(true);
+		if (currentMessage == 0)
+			Send("TutorialOpened");
 		if (messageLabel != null)
 			messageLabel.text = StringStore.ConvertPlaceholders(messages[currentMessage]);
 		if (currentMessage < stepMessages.Count && !string.IsNullOrEmpty(stepMessages[currentMessage]))
