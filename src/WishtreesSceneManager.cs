@@ -37,6 +37,7 @@ public class WishtreesSceneManager : MonoBehaviour {
 
 	void Start () {
 
+		NGUITools.SetActive(gotoOrchardButton, false);
 		if (!User.ShownWishTreesTutorial){		
 			Tutorial.GetTutorialFromId("plant seed").ShowTutorial();
 			NGUITools.SetActive(wishInput.gameObject, false);
@@ -48,7 +49,6 @@ public class WishtreesSceneManager : MonoBehaviour {
 			LoadPots ();
 		}
 		NGUITools.SetActive(seedGrid, false);
-		NGUITools.SetActive(gotoOrchardButton, false);
 	}	
 
 	public void ShowSeedBag(){
