@@ -86,7 +86,7 @@ namespace UnityEngine
 			foreach (Component c in Live(true)) if (!(c is Behaviour) || ((Behaviour)c).started) Call(c, "FixedUpdate");
 			foreach (Behaviour b in Live()) if (b.started && b.isActiveAndEnabled) Call(b, "Update");
 			foreach (TimedCall call in invokes.ToArray())
-				if (call.due <= Time.time && invokes.Remove(call) && call.owner != null) Call(call.owner, call.method);
+				if (call.due <= Time.time + 1e-4f && invokes.Remove(call) && call.owner != null) Call(call.owner, call.method);
 			ResumeRoutines(false);
 			foreach (Behaviour b in Live()) if (b.started && b.isActiveAndEnabled) Call(b, "LateUpdate");
 			ResumeRoutines(true);
