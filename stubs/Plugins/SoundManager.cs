@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum SoundDuckingSetting { DoNotDuck, OnlyDuckMusic, OnlyDuckSFX, DuckAll }
+public enum SoundDuckingSetting { DoNotDuck }
 
 public static class SoundManager
 {
@@ -19,7 +19,7 @@ public static class SoundManager
 
 	public static AudioSource PlaySFX(AudioClip clip, bool looping)
 	{
-		AudioSource source = new AudioSource { clip = clip, loop = looping, isPlaying = true };
+		AudioSource source = new AudioSource { clip = clip, loop = looping };
 		playing.Add(source);
 		return source;
 	}

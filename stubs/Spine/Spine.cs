@@ -72,7 +72,7 @@ namespace Spine
 		public SkeletonData Data;
 		public List<Slot> Slots = new List<Slot>();
 		public Skin Skin;
-		public float ScaleX = 1, ScaleY = 1;
+		public float ScaleX = 1;
 
 		public Skeleton(SkeletonData data)
 		{
@@ -97,9 +97,9 @@ namespace Spine
 	public class AnimationStateData
 	{
 		public SkeletonData SkeletonData;
-		readonly Dictionary<string, float> mixes = new Dictionary<string, float>();
 		public AnimationStateData(SkeletonData data) { SkeletonData = data; }
-		public void SetMix(string fromName, string toName, float duration) { mixes[fromName + "\n" + toName] = duration; }
+		/// <summary>Nothing is drawn, so cross-fades are not kept.</summary>
+		public void SetMix(string fromName, string toName, float duration) { }
 	}
 
 	public class TrackEntry

@@ -113,8 +113,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public bool loop;
-		public bool isPlaying;
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 	}
 
 	public class Collider : Component

@@ -98,7 +98,7 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public class Coroutine : YieldInstruction { internal Host.Routine routine; }
+	public class Coroutine : YieldInstruction { }
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
@@ -108,14 +108,12 @@ namespace UnityEngine
 	public class WWW : AsyncOperation
 	{
 		public string error { get; private set; }
-		public byte[] bytes { get; private set; }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
 			WWW www = new WWW { isDone = true };
 			string path = url.StartsWith("file://") ? url.Substring(7) : url;
-			if (File.Exists(path)) www.bytes = File.ReadAllBytes(path);
-			else www.error = "file not found: " + url;
+			if (!File.Exists(path)) www.error = "file not found: " + url;
 			return www;
 		}
 	}

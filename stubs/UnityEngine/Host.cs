@@ -16,11 +16,10 @@ namespace UnityEngine
 		internal class Routine
 		{
 			public MonoBehaviour owner;
-			public Stack<IEnumerator> stack = new Stack<IEnumerator>();
+			public IEnumerator routine;
 			public object wait;
 			public float until;
 			public int frame;
-			public bool done;
 		}
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -295,7 +294,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject source, Transform parent, Dictionary<object, object> map, List<Component> sources)
 		{
-			GameObject go = new GameObject(source.name) { layer = source.layer, tag = source.tag };
+			GameObject go = new GameObject(source.name) { layer = source.layer };
 			go.activeSelfFlag = source.activeSelfFlag;
 			map[source] = go;
 			if (parent != null) { go.transform.parentTransform = parent; parent.children.Add(go.transform); }
@@ -361,35 +360,29 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Routine r = new Routine { owner = owner };
-			r.stack.Push(routine);
+			Routine r = new Routine { owner = owner, routine = routine };
 			routines.Add(r);
 			Advance(r);
-			return new Coroutine { routine = r };
+			return new Coroutine();
 		}
 
 		static void Advance(Routine r)
 		{
-			while (r.stack.Count > 0)
+			if (!r.routine.MoveNext())
 			{
-				IEnumerator top = r.stack.Peek();
-				if (!top.MoveNext()) { r.stack.Pop(); continue; }
-				object y = top.Current;
-				if (y is IEnumerator) { r.stack.Push((IEnumerator)y); continue; }
-				r.wait = y;
-				r.frame = Time.frameCount;
-				if (y is WaitForSeconds) r.until = Time.time + ((WaitForSeconds)y).seconds;
+				routines.Remove(r);
 				return;
 			}
-			r.done = true;
-			routines.Remove(r);
+			r.wait = r.routine.Current;
+			r.frame = Time.frameCount;
+			if (r.wait is WaitForSeconds) r.until = Time.time + ((WaitForSeconds)r.wait).seconds;
 		}
 
 		static void ResumeRoutines(bool endOfFrame)
 		{
 			foreach (Routine r in routines.ToArray())
 			{
-				if (r.done || !routines.Contains(r)) continue;
+				if (!routines.Contains(r)) continue;
 				if (r.owner == null || !r.owner.gameObject.activeInHierarchy) { routines.Remove(r); continue; }
 				object w = r.wait;
 				bool ready;
@@ -397,7 +390,6 @@ namespace UnityEngine
 				else if (endOfFrame) ready = false;
 				else if (w is WaitForSeconds) ready = Time.time >= r.until - 1e-4f;
 				else if (w is AsyncOperation) ready = ((AsyncOperation)w).isDone;
-				else if (w is Coroutine) ready = ((Coroutine)w).routine.done;
 				else ready = Time.frameCount > r.frame;
 				if (ready) Advance(r);
 			}

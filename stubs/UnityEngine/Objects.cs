@@ -67,7 +67,6 @@ namespace UnityEngine
 		internal bool assetFlag;
 		internal bool keepOnLoad;
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
@@ -137,7 +136,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } internal set { owner = value; } }
 		public Transform transform { get { return owner == null ? null : owner.transform; } }
 		public override string name { get { return owner == null ? base.name : owner.name; } set { if (owner == null) base.name = value; else owner.name = value; } }
-		public string tag { get { return owner.tag; } }
 
 		public Component GetComponent(Type t) { return owner.GetComponent(t); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
