@@ -17,9 +17,8 @@ public class TimedCallback : MonoBehaviour
 	void Update()
 	{
 		remaining -= Time.deltaTime;
-		if (remaining > 0.0001f || !enabled)
+		if (remaining > 0.0001f)
 			return;
-		enabled = false;
 		Destroy(this);
 		SendMessage(method, SendMessageOptions.DontRequireReceiver);
 	}

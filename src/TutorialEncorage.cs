@@ -27,8 +27,10 @@ public class TutorialEncorage : MonoBehaviour
 
 	public void ShowEncoragement()
 	{
+		if (label == null)
+			return;
 		string[] encouragements = StringStore.Instance.GetStrings("encouragement");
-		if (label == null || encouragements.Length == 0)
+		if (encouragements.Length == 0)
 			return;
 		label.text = encouragements[Random.Range(0, encouragements.Length)];
 		NGUITools.SetActive(label.gameObject, true);

@@ -42,7 +42,6 @@ namespace UnityEngine
 		public override string ToString() { return name; }
 
 		public static void Destroy(Object o) { Host.Destroy(o); }
-		public static void Destroy(Object o, float t) { Host.Destroy(o); }
 		public static void DestroyObject(Object o) { Host.Destroy(o); }
 		public static void DontDestroyOnLoad(Object o)
 		{
