@@ -42,15 +42,6 @@ public class HomesTests
 		return path;
 	}
 
-	static UIDragDropItem Drop(Component from, string onto, Vector3 at)
-	{
-		UIDragDropItem dragged = from.GetComponent<UIDragDropItem>().StartDrag();
-		dragged.DragTo(at);
-		UICamera.hoveredObject = GameObject.Find(onto);
-		dragged.Drop();
-		return dragged;
-	}
-
 	static Transform Room { get { return GameObject.Find("DroppedItemsContainer").transform; } }
 
 	[Fact]
@@ -75,7 +66,7 @@ public class HomesTests
 			Assert.Equal(StringStore.Instance.GetStrings("homes")[1], tutorial.messageLabel.text);
 			Assert.Equal(2, m.avatarGrid.childCount);
 
-			Drop(m.itemsGrid.GetChild(0), "DroppedItemsContainer", new Vector3(150, 20));
+			Scene.Drop(m.itemsGrid.GetChild(0), "DroppedItemsContainer", new Vector3(150, 20));
 			Assert.True(m.pickerPanel.activeSelf);
 			s.Frames(2);
 			List<string> names = new List<string>();
@@ -86,16 +77,16 @@ public class HomesTests
 			Assert.Equal("sofa", User.GetMyHomesItemName(0));
 			Assert.Equal(new Vector3(50, 20), User.GetMyHomesItemPos(0));
 			Transform mumItem = System.Array.Find(m.avatarGrid.GetComponentsInChildren<UILabel>(), l => l.text == "Mum").transform.parent;
-			Drop(mumItem, "DroppedItemsContainer", new Vector3(130, 10));
+			Scene.Drop(mumItem, "DroppedItemsContainer", new Vector3(130, 10));
 			Assert.Equal("Avatar", User.GetMyHomesItemType(1));
 			Assert.Equal(mum, User.GetMyHomesAvatarFile(1));
 			Assert.False(s.encouragement.gameObject.activeSelf);
-			Drop(m.itemsGrid.GetChild(0), "bin", Vector3.zero);
+			Scene.Drop(m.itemsGrid.GetChild(0), "bin", Vector3.zero);
 			Assert.True(s.encouragement.gameObject.activeSelf);
 			s.Frames(1);
 			Assert.Equal(2, Room.childCount);
 			Assert.Equal(2, User.NumMyHomesItems);
-			Drop(Room.GetChild(0), "DroppedItemsContainer", new Vector3(160, 60));
+			Scene.Drop(Room.GetChild(0), "DroppedItemsContainer", new Vector3(160, 60));
 			Assert.Equal(new Vector3(60, 60), User.GetMyHomesItemPos(0));
 
 			s.Run(3.1f);
@@ -209,15 +200,15 @@ public class HomesTests
 			RoomDesigner r = Room_();
 			s.Frames(1);
 			Color colour = r.colourItemsContainer.GetChild(7).GetComponent<UI2DSprite>().color;
-			Drop(r.colourItemsContainer.GetChild(7), "wall2", Vector3.zero);
-			Drop(r.furnitureItemsContainer.GetChild(0), "DroppedItemsContainer", new Vector3(5, 6));
-			UIDragDropItem lamp = Drop(r.furnitureItemsContainer.GetChild(1), "DroppedItemsContainer", new Vector3(7, 8));
-			Drop(r.funItemsContainer.GetChild(0), "bin", Vector3.zero);
+			Scene.Drop(r.colourItemsContainer.GetChild(7), "wall2", Vector3.zero);
+			Scene.Drop(r.furnitureItemsContainer.GetChild(0), "DroppedItemsContainer", new Vector3(5, 6));
+			UIDragDropItem lamp = Scene.Drop(r.furnitureItemsContainer.GetChild(1), "DroppedItemsContainer", new Vector3(7, 8));
+			Scene.Drop(r.funItemsContainer.GetChild(0), "bin", Vector3.zero);
 			s.Frames(1);
 			Assert.Equal(colour, r.wall2.color);
 			Assert.Equal(2, Room.childCount);
 			Assert.Equal(2, User.NumberOfRoomItems);
-			Drop(lamp, "bin", Vector3.zero);
+			Scene.Drop(lamp, "bin", Vector3.zero);
 			s.Frames(1);
 			Assert.Equal(1, Room.childCount);
 			Assert.Equal(1, User.NumberOfRoomItems);

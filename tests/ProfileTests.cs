@@ -1,7 +1,5 @@
 using System;
-using System.Globalization;
 using System.IO;
-using System.Threading;
 using Spine;
 using UnityEngine;
 using Xunit;

@@ -129,6 +129,16 @@ public class Scene : IDisposable
 		return t;
 	}
 
+	/// <summary>The host drags the item (or its clone) to a world position and drops it on the named object, or on nothing.</summary>
+	public static UIDragDropItem Drop(Component from, string onto, Vector3 at)
+	{
+		UIDragDropItem dragged = from.GetComponent<UIDragDropItem>().StartDrag();
+		dragged.DragTo(at);
+		UICamera.hoveredObject = onto == null ? null : GameObject.Find(onto);
+		dragged.Drop();
+		return dragged;
+	}
+
 	/// <summary>Presses talk time's button on the talk time that is open.</summary>
 	public static void PressTalkTimeButton()
 	{

@@ -65,15 +65,6 @@ public class StoryBookTests
 		Photo("b.png");
 	}
 
-	static StoryStickerDragNDropItem Drop(StoryStickerDragNDropItem from, string onto, Vector3 at)
-	{
-		StoryStickerDragNDropItem dragged = (StoryStickerDragNDropItem)from.StartDrag();
-		dragged.DragTo(at);
-		UICamera.hoveredObject = onto == null ? null : GameObject.Find(onto);
-		dragged.Drop();
-		return dragged;
-	}
-
 	[Fact]
 	public void Empty_book_hides_its_editing_and_turns_the_camera_off()
 	{
@@ -129,15 +120,15 @@ public class StoryBookTests
 			Assert.Null(locked.GetComponent<StoryStickerDragNDropItem>().StartDrag());
 
 			StoryStickerDragNDropItem picker = m.stickersGrid.transform.GetChild(0).GetComponent<StoryStickerDragNDropItem>();
-			StoryStickerDragNDropItem placed = Drop(picker, "ContainerRight", new Vector3(530, 40));
-			Drop(picker, "StoryText", new Vector3(600, 0));
-			Drop(picker, "Picker", new Vector3(0, 0));
+			UIDragDropItem placed = Scene.Drop(picker, "ContainerRight", new Vector3(530, 40));
+			Scene.Drop(picker, "StoryText", new Vector3(600, 0));
+			Scene.Drop(picker, "Picker", new Vector3(0, 0));
 			s.Frames(1);
 			Assert.Equal(2, m.rightStickersContainer.childCount);
 			Assert.Equal(2, User.GetBookPageNumberStickers(1));
 			Assert.Equal(1, User.GetBookPageStickerLeftRightFlag(1, 0));
 
-			Drop(placed, "ContainerLeft", new Vector3(20, 10));
+			Scene.Drop(placed, "ContainerLeft", new Vector3(20, 10));
 			Assert.Same(m.leftStickersContainer, placed.transform.parent);
 			Assert.Equal(0, User.GetBookPageStickerLeftRightFlag(1, 0));
 			Assert.Equal(new Vector3(20, 10), User.GetBookPageStickerPosition(1, 0));

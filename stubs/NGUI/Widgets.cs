@@ -34,9 +34,8 @@ public class EventDelegate
 	{
 		this.target = target;
 		this.methodName = methodName;
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-			foreach (System.Reflection.MethodInfo m in t.GetMethods(System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-				if (m.Name == methodName) { parameters = new Parameter[m.GetParameters().Length]; return; }
+		for (int count = 0; count < 3; count++)
+			if (Host.FindMethod(target.GetType(), methodName, count) != null) { parameters = new Parameter[count]; return; }
 	}
 
 	public void Execute()

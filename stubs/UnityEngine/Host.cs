@@ -115,7 +115,7 @@ namespace UnityEngine
 
 		// ---- the one reflection helper for every by-name call -------------------------------
 
-		static MethodInfo FindMethod(Type type, string name, int parameterCount)
+		internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
 		{
 			MethodInfo found;
 			if (methodCache.TryGetValue((type, name, parameterCount), out found)) return found;
