@@ -39,6 +39,7 @@ public class FamilyCircleManager : MonoBehaviour {
 		NGUITools.SetActive(familyMemberControls, false);
 		LoadFamilyMembers();
 		LoadPets();
+		HideControls();
 		if (!User.ShownFamilyCircleAddTutorial) {
 			Tutorial.GetTutorialFromId("familycircle").ShowTutorial();
 			talkTimeButton.SetActive(false);

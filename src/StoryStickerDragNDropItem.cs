@@ -39,8 +39,7 @@ public class StoryStickerDragNDropItem : UIDragDropItem	// Inherit from the Drag
 				//auto drop onto the right page if dragged over story text since that is usually what the child means
 				else
 				{
-					// A drop onto the story text always goes to the right page, and LeftRight
-					// keeps its earlier value.
+					LeftRight = 1;
 					container = GameObject.Find("ContainerRight").transform.FindInAllChildren("StickersContainer");	
 				}
 				

@@ -82,6 +82,8 @@ public class FamilyTests
 			Assert.Equal(new Vector3(x, y), member.transform.localPosition);
 			Assert.Equal(1, m.petsContainer.childCount);
 			Assert.Equal(petX, m.petsContainer.GetChild(0).localPosition.x);
+			Assert.False(m.familyMemberControls.activeSelf);
+			Assert.Null(m.selectedPet);
 			Assert.True(Tutorial.GetTutorialFromId("familycircle").gameObject.activeSelf);
 			Assert.False(m.talkTimeButton.activeSelf);
 

@@ -132,11 +132,14 @@ public class StoryBookTests
 			Assert.Same(m.leftStickersContainer, placed.transform.parent);
 			Assert.Equal(0, User.GetBookPageStickerLeftRightFlag(1, 0));
 			Assert.Equal(new Vector3(20, 10), User.GetBookPageStickerPosition(1, 0));
+			Scene.Drop(placed, "StoryText", new Vector3(600, 0));
+			Assert.Same(m.rightStickersContainer, placed.transform.parent);
+			Assert.Equal(1, User.GetBookPageStickerLeftRightFlag(1, 0));
 
 			MyStoryBookSceneManager reopened = Book();
 			s.Frames(1);
-			Assert.Single(reopened.leftStickersContainer.GetComponentsInChildren<StoryStickerDragNDropItem>());
-			Assert.Single(reopened.rightStickersContainer.GetComponentsInChildren<StoryStickerDragNDropItem>());
+			Assert.Empty(reopened.leftStickersContainer.GetComponentsInChildren<StoryStickerDragNDropItem>());
+			Assert.Equal(2, reopened.rightStickersContainer.GetComponentsInChildren<StoryStickerDragNDropItem>().Length);
 		}
 	}
 
