@@ -172,7 +172,7 @@ namespace UnityEngine
 				bool wasOn = isActiveAndEnabled;
 				enabledFlag = value;
 				if (gameObject != null && gameObject.activeInHierarchy && awoken && wasOn != isActiveAndEnabled)
-					Host.Call(this, value ? "OnEnable" : "OnDisable", null, false);
+					Host.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
 		public bool isActiveAndEnabled { get { return enabledFlag && gameObject != null && gameObject.activeInHierarchy; } }
