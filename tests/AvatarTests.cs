@@ -38,7 +38,6 @@ public class AvatarTests
 
 	static Transform Panel(AvatarBuilderUI ui, string slot) { return ui.clothingItemsPanelParent.FindChild(slot); }
 	static GameObject Item(AvatarBuilderUI ui, string slot, string item) { return Panel(ui, slot).FindInAllChildren(slot + "_" + item).gameObject; }
-	static string Attachment(AvatarDresser avatar, string slot) { return avatar.skeletonAnimation.skeleton.FindSlot(slot).Attachment.Name; }
 
 	[Fact]
 	public void Builder_makes_tabs_and_panels_and_dresses_the_avatar()
@@ -64,9 +63,9 @@ public class AvatarTests
 			Assert.Equal("Hair title", ui.tabTitle.text);
 
 			UICamera.Click(Item(ui, "Hat", "newcrown"));
-			Assert.Equal("Hat_red", Attachment(avatar, "Hat"));
+			Assert.Equal("Hat_red", Scene.Worn(avatar, "Hat"));
 			UICamera.Click(Item(ui, "Hat", "blue"));
-			Assert.Equal("Hat_blue", Attachment(avatar, "Hat"));
+			Assert.Equal("Hat_blue", Scene.Worn(avatar, "Hat"));
 			Assert.Equal("blue", ((Spine.AttachmentTimeline)avatar.skeletonAnimation.skeleton.Data.Animations[0].Timelines[0]).AttachmentNames[0]);
 			Assert.False(s.encouragement.gameObject.activeSelf);
 			UICamera.Click(Panel(ui, "SkinOptions").GetChild(0).GetChild(0).gameObject);
@@ -154,12 +153,12 @@ public class AvatarTests
 			int loads = 0;
 			loaded.OnAvatarLoaded += () => loads++;
 			loaded.LoadAvatar(Path.Combine(s.data, "Anna", "Avatars", "missing.txt"));
-			Assert.Equal("Hat_red", Attachment(loaded, "Hat"));
+			Assert.Equal("Hat_red", Scene.Worn(loaded, "Hat"));
 			Assert.Equal("happy", loaded.emotion);
 			loaded.LoadAvatar(saved.AvatarSaveFileName);
 			Assert.Equal(2, loads);
 			Assert.Equal(saved.AvatarSaveFileName, loaded.AvatarSaveFileName);
-			Assert.Equal("Hair_short", Attachment(loaded, "Hair"));
+			Assert.Equal("Hair_short", Scene.Worn(loaded, "Hair"));
 			Assert.Equal(0.4f, loaded.skeletonAnimation.skeleton.FindSlot("Hair").g, 2);
 			Assert.Equal(0.6f, loaded.skeletonAnimation.skeleton.FindSlot("Body").g, 2);
 			Assert.Equal(0.3f, loaded.XScalePercentage);

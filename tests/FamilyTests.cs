@@ -49,13 +49,6 @@ public class FamilyTests
 		return m;
 	}
 
-	static string Avatar(string folder, string file, string name, string position)
-	{
-		string path = Path.Combine(User.PersistentDataFolder, folder, file);
-		File.WriteAllLines(path, new[] { "name~" + name, "position~" + position });
-		return path;
-	}
-
 	static FamilyMemberAvatar Member(string name) { return Array.Find(UnityEngine.Object.FindObjectsOfType<FamilyMemberAvatar>(), f => f.label.text == name); }
 	static PetDragAndDropItem Pet(string name) { return GameObject.Find(name).GetComponent<PetDragAndDropItem>(); }
 
@@ -67,9 +60,9 @@ public class FamilyTests
 		using (Scene s = new Scene())
 		{
 			s.Profile("Anna");
-			Avatar("Avatars", "default.txt", "Anna", "1,1");
-			Avatar("Avatars", "mum.txt", "Mum", "100,50");
-			Avatar("Friends", "pal.txt", "Pal", "-20,30");
+			Scene.AvatarFile("Avatars", "default.txt", "Anna", "1,1");
+			Scene.AvatarFile("Avatars", "mum.txt", "Mum", "100,50");
+			Scene.AvatarFile("Friends", "pal.txt", "Pal", "-20,30");
 			User.NumberOfFamilyCirclePets = User.NumberOfFriendsCirclePets = 1;
 			User.SetFamilyCirclePetName(0, "dog");
 			User.SetFamilyCirclePetPos(new Vector3(5, 6), 0);
@@ -136,8 +129,8 @@ public class FamilyTests
 		using (Scene s = new Scene())
 		{
 			s.Profile("Anna");
-			string mum = Avatar("Avatars", "mum.txt", "Mum", "100,50");
-			string dad = Avatar("Avatars", "dad.txt", "Dad", "0,0");
+			string mum = Scene.AvatarFile("Avatars", "mum.txt", "Mum", "100,50");
+			string dad = Scene.AvatarFile("Avatars", "dad.txt", "Dad", "0,0");
 			FamilyCircleManager m = Circle(false);
 			s.Frames(2);
 			Member("Dad").OnPress();

@@ -35,13 +35,6 @@ public class HomesTests
 		return m;
 	}
 
-	static string Avatar(string file, string name)
-	{
-		string path = Path.Combine(User.PersistentDataFolder, "Avatars", file);
-		File.WriteAllText(path, "name~" + name);
-		return path;
-	}
-
 	static Transform Room { get { return GameObject.Find("DroppedItemsContainer").transform; } }
 
 	[Fact]
@@ -50,8 +43,8 @@ public class HomesTests
 		using (Scene s = new Scene())
 		{
 			s.Profile("Anna");
-			Avatar("default.txt", "Anna");
-			string mum = Avatar("mum.txt", "Mum");
+			Scene.AvatarFile("Avatars", "default.txt", "Anna");
+			string mum = Scene.AvatarFile("Avatars", "mum.txt", "Mum");
 			MyHomesSceneManager m = Homes();
 			Tutorial tutorial = Tutorial.GetTutorialFromId("homes");
 			s.Frames(1);
@@ -105,8 +98,8 @@ public class HomesTests
 		using (Scene s = new Scene())
 		{
 			s.Profile("Anna");
-			Avatar("default.txt", "Anna");
-			string mum = Avatar("mum.txt", "Mum");
+			Scene.AvatarFile("Avatars", "default.txt", "Anna");
+			string mum = Scene.AvatarFile("Avatars", "mum.txt", "Mum");
 			User.ChosenHomes = true;
 			User.NumHomes = 3;
 			User.NumMyHomesItems = 3;

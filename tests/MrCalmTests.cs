@@ -46,7 +46,6 @@ public class MrCalmTests
 		return d;
 	}
 
-	static string Worn(MrCalmDresser d, string slot) { return d.skeletonAnimation.skeleton.FindSlot(slot).Attachment.Name; }
 
 	static GameObject Problem<T>(string name, CalmingItem.CalmingObjectType type, float x) where T : Component
 	{
@@ -176,8 +175,8 @@ public class MrCalmTests
 			Assert.False(s.encouragement.gameObject.activeSelf);
 			UICamera.Click(shirts.GetChild(0).gameObject);
 			Assert.True(s.encouragement.gameObject.activeSelf);
-			Assert.Equal("blue_Shirt", Worn(ui.avatar, "Shirt"));
-			Assert.Equal("blue_Shirt", Worn(ui.avatar, "Sleeve"));
+			Assert.Equal("blue_Shirt", Scene.Worn(ui.avatar, "Shirt"));
+			Assert.Equal("blue_Shirt", Scene.Worn(ui.avatar, "Sleeve"));
 			Assert.Equal("blue_Shirt", ((AttachmentTimeline)data.Animations[0].Timelines[0]).AttachmentNames[0]);
 
 			manager.AvatarBuilderDoneClicked();
@@ -190,11 +189,11 @@ public class MrCalmTests
 			Dresser(prefab);
 			Host.RegisterResource("MrCalmDresser", prefab);
 			MrCalmDresser created = MrCalmDresser.CreateMrCalmAvatar(true);
-			Assert.Equal("blue_Shirt", Worn(created, "Shirt"));
-			Assert.Equal("bowler_Hat", Worn(created, "Hat"));
+			Assert.Equal("blue_Shirt", Scene.Worn(created, "Shirt"));
+			Assert.Equal("bowler_Hat", Scene.Worn(created, "Hat"));
 			File.Delete(file);
 			created.LoadMrCalm();
-			Assert.Equal("bowler_Hat", Worn(created, "Hat"));
+			Assert.Equal("bowler_Hat", Scene.Worn(created, "Hat"));
 		}
 	}
 
@@ -217,8 +216,8 @@ public class MrCalmTests
 			Assert.Equal(m.fly.activeSelf, m.windowLock.activeSelf);
 			Assert.False(m.talktimeButton.activeSelf || m.camButton.activeSelf || m.tutImage.activeSelf);
 			Assert.False(Object.FindObjectOfType<BoneComponent>().followZPosition);
-			Assert.Equal("bowler_Hat", Worn(m.mrCalm.GetComponent<MrCalmDresser>(), "Hat"));
-			Assert.Equal("bowler_Hat", Worn(m.mrCalmCloud, "Hat"));
+			Assert.Equal("bowler_Hat", Scene.Worn(m.mrCalm.GetComponent<MrCalmDresser>(), "Hat"));
+			Assert.Equal("bowler_Hat", Scene.Worn(m.mrCalmCloud, "Hat"));
 			Assert.Equal("Angry Intro", Playing(m));
 			s.Run(1.05f);
 			Assert.Equal(m.mouth.activeSelf ? "Hungry_from_03" : "Angry_03", Playing(m));

@@ -118,6 +118,17 @@ public class Scene : IDisposable
 		return dresser;
 	}
 
+	/// <summary>The attachment the avatar shows on the slot.</summary>
+	public static string Worn(EldeRex.Avatar.AvatarDresser avatar, string slot) { return avatar.skeletonAnimation.skeleton.FindSlot(slot).Attachment.Name; }
+
+	/// <summary>A saved avatar file in the current profile's folder (Avatars or Friends), with a name and, if given, a position.</summary>
+	public static string AvatarFile(string folder, string file, string name, string position = null)
+	{
+		string path = Path.Combine(User.PersistentDataFolder, folder, file);
+		File.WriteAllLines(path, position == null ? new[] { "name~" + name } : new[] { "name~" + name, "position~" + position });
+		return path;
+	}
+
 	/// <summary>A tutorial with the given id, sending its messages to the subscriber.</summary>
 	public static Tutorial Tutorial(string id, GameObject subscriber = null, bool active = true)
 	{
