@@ -85,6 +85,7 @@ public class CameraButtonAvatarScreen : MonoBehaviour {
 				snapShot.SaveTextureToGallery(tex);
 			}
 		}
+		Destroy(tex);
 		yield return new WaitForEndOfFrame();
 		Invoke("HidePanel", 0.5f);
 	}

@@ -63,6 +63,7 @@ public class CameraZoomToFit : MonoBehaviour {
 			FitLocation(p);
 			GameObject testGO = new GameObject("Test");
 			testGO.transform.position = p;
+			Destroy(testGO);
 		}
 	}
 

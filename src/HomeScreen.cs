@@ -24,7 +24,7 @@ public class HomeScreen : MonoBehaviour {
 		Instance = this;
 	}
 	
-	void Destroy(){
+	void OnDestroy(){
 		Instance = null; //clear our reference
 	}
 	

@@ -158,9 +158,9 @@ public class MrCalmGameManager : UnityEngine.MonoBehaviour
 				this.tkcamera.transform.Translate(new UnityEngine.Vector3(200, 0, 0));
 				this.whiteOutActive = true;
 				this.showRestart = true;
+				this.talktimeButton.SetActive(true);
+				this.camButton.SetActive(true);
 			}
-			this.talktimeButton.SetActive(true);
-			this.camButton.SetActive(true);
 		}
 		
 		if(this.whiteOutActive)

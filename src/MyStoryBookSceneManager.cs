@@ -41,6 +41,7 @@ public class MyStoryBookSceneManager : MonoBehaviour
 	private int currentPage;
 	
 	private List<StoryStickerDragNDropItem> onScreenStickers = new List<StoryStickerDragNDropItem>();
+	private Texture2D pageTexture;
 
 	void Start ()
 	{
@@ -217,7 +218,12 @@ public class MyStoryBookSceneManager : MonoBehaviour
 		
 		BookPageData data = bookData[currentPage];
 		
+		if (pageTexture != null)
+		{
+			Destroy(pageTexture);
+		}
 		picSprite.sprite2D = GetSprite(data.imagePath);
+		pageTexture = picSprite.sprite2D.texture;
 		
 		ResizeToTexture resizer = picSprite.GetComponent<ResizeToTexture>();
 		if(resizer != null)

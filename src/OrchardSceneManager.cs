@@ -29,11 +29,12 @@ public class OrchardSceneManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The background is extended with one more 2725-wide panel for every two saved trees after the
+	/// The background is extended with one more 2725-wide panel for every two shown trees after the
 	/// first two. bgCount starts at 2 because two backgrounds already exist in the scene.
 	/// </summary>
 	void LoadTrees(){		
 		int bgTracker = 0;
+		int shownTrees = 0;
 		for (int i = 0; i < User.NumberOfWishTrees; i++){			
 			if (User.GetWishTreeGardenFlag(i)){
 				PlantPot plantPotScript = CreatePot();				
@@ -42,8 +43,8 @@ public class OrchardSceneManager : MonoBehaviour {
 				plantPotScript.SetInOrchard();
 				plantPotScript.OnPlantTap += HandleOnPlantTap;				
 			}
-			// With 6 saved trees, i takes the values 2 to 5, which adds 2 backgrounds.
-			if (i > 1){
+			// With 6 trees in the garden, the third to the sixth add 2 backgrounds.
+			if (User.GetWishTreeGardenFlag(i) && ++shownTrees > 2){
 				bgTracker ++;				
 				if (bgTracker == 2){
 					bgTracker = 0;

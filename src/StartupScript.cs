@@ -13,18 +13,19 @@ public class StartupScript : MonoBehaviour
         string chid = UrbanAirship.UAirship.Shared.ChannelId;
         UrbanAirship.UAirship.Shared.UserNotificationsEnabled = true;
 
-        // Off Android, polling starts only when the main or patch OBB path is missing.
-        if (!GooglePlayDownloader.RunningOnAndroid())
+        // On Android, the OBB is fetched when the main or patch path is missing, and polling loads
+        // EntryPoint once the main path resolves.
+        if (GooglePlayDownloader.RunningOnAndroid())
         {
-            //Running in editor or on IOS
+            //Running on Android
             string p = expPath = GooglePlayDownloader.GetExpansionFilePath();
             string main = GooglePlayDownloader.GetMainOBBPath(p);
             string patch = GooglePlayDownloader.GetPatchOBBPath(p);
             if (main == null || patch == null)
             {
                 GooglePlayDownloader.FetchOBB();
-                StartCoroutine(loadLevel());
             }
+            StartCoroutine(loadLevel());
         }
         else {
             Application.LoadLevel("EntryPoint");

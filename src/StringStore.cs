@@ -12,16 +12,16 @@ public class StringStore : MonoBehaviour
 	{
 		get
 		{
-			// Uses a StringStore already in the scene, otherwise creates one; a found one is only
-			// initialised by its own Start.
+			// Uses a StringStore already in the scene, otherwise creates one; either is initialised
+			// here, before its own Start runs.
 			if (instance == null)
 			{
 				instance = FindObjectOfType(typeof(StringStore)) as StringStore;
 				if (instance == null)
 				{
 					instance = new GameObject("StringStore", typeof(StringStore)).GetComponent(typeof(StringStore)) as StringStore;
-					instance.Initialise();
 				}
+				instance.Initialise();
 			}
 			return instance;
 		}
@@ -50,12 +50,12 @@ public class StringStore : MonoBehaviour
 				// ignore lines with a comment
 				if (line.StartsWith("/") == false)
 				{
-					// Splitting on ':' keeps only the text up to a second colon in the value. A
+					// Splitting at the first ':' only, so a colon in the value is kept. A
 					// repeated key makes Add throw, so the first definition wins and the line is
 					// logged.
 					if (line.Contains(":"))
 					{
-						string[] words = line.Split(':');
+						string[] words = line.Split(new char[] { ':' }, 2);
 						try
 						{
 							strings.Add(words[0].Trim(),words[1].Trim());

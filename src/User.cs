@@ -35,9 +35,7 @@ public static class User
 	}
 	
 	/// <summary>
-	/// Counts the profile folders whose path differs from UserId. The comparison is between full
-	/// paths from GetDirectories and the bare UserId, so a folder named after the user does not
-	/// match and is still counted.
+	/// Counts the profile folders other than the one named after UserId.
 	/// </summary>
 	public static int Index
 	{
@@ -49,7 +47,7 @@ public static class User
 			
 			foreach(string folderPath in Directory.GetDirectories(path))
 			{
-				if(folderPath != UserId)
+				if(Path.GetFileName(folderPath) != UserId)
 				{
 					min++;
 				}

@@ -104,9 +104,9 @@ public class WishtreesSceneManager : MonoBehaviour {
 		plantPot.GetComponent<PlantPot>().inGarden= true;		
 		SavePots();
 		potGrid.RemoveChild(plantPot.transform);
-		// Shrinks the pot to zero. The pot stays in onScreenPots with inGarden set, so later saves
-		// keep it as an orchard tree.
-		iTween.ScaleTo(plantPot.gameObject, iTween.Hash("time", 0.5, "oncomplete", "HandleFinishSendToOrchard", "oncomleteparams", plantPot, "x", 0,"y", 0, "isLocal", true, "ease", iTween.EaseType.easeOutExpo));
+		// Shrinks the pot to zero, then HandleFinishSendToOrchard destroys it. Its script stays in
+		// onScreenPots with inGarden set, so later saves keep it as an orchard tree.
+		iTween.ScaleTo(plantPot.gameObject, iTween.Hash("time", 0.5, "oncomplete", "HandleFinishSendToOrchard", "oncompletetarget", gameObject, "oncompleteparams", plantPot, "x", 0,"y", 0, "isLocal", true, "ease", iTween.EaseType.easeOutExpo));
 		NGUITools.SetActive(gotoOrchardButton, true);
 	}
 
@@ -160,6 +160,7 @@ public class WishtreesSceneManager : MonoBehaviour {
 
 		if (!User.ShownWishTreesTutorial && !seedPressedFlag){
 			Tutorial.GetTutorialFromId("plant seed").ShowNextMessage();		
+			seedPressedFlag = true;
 		}
 
 		HideSeedBag ();	

@@ -215,6 +215,7 @@ public class HomeTests
 		using (Scene s = new Scene())
 		{
 			Host.RegisterResource("Strings", new TextAsset { text = "a: one<nl>two\n// c: hidden\nb: first\nb01: second\nb03: fourth\n" });
+			Scene.Add<StringStore>("StringStore");
 			StringStore store = StringStore.Instance;
 			Assert.Equal("one" + Environment.NewLine + "two", store.GetString("a"));
 			Assert.Equal("", store.GetString("c"));

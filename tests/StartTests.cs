@@ -15,16 +15,38 @@ public class Recorder : MonoBehaviour
 public class StartTests
 {
 	[Fact]
-	public void Startup_waits_for_the_main_expansion_file_then_loads_EntryPoint()
+	public void Startup_on_Android_waits_for_the_main_expansion_file_then_loads_EntryPoint()
 	{
 		using (Scene s = new Scene())
 		{
+			Host.android = true;
 			Host.expansionFolder = Path.Combine(s.data, "obb");
 			Directory.CreateDirectory(Host.expansionFolder);
 			Scene.Add<StartupScript>("Startup");
 			s.Run(3);
 			Assert.Empty(s.levels);
 			File.WriteAllBytes(Path.Combine(Host.expansionFolder, "main.3.game.obb"), new byte[8]);
+			s.Run(1);
+			Assert.Equal(new[] { "EntryPoint" }, s.levels);
+		}
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void Startup_loads_EntryPoint_off_Android_at_once_and_on_Android_with_both_expansion_files(bool android)
+	{
+		using (Scene s = new Scene())
+		{
+			Host.android = android;
+			Host.expansionFolder = Path.Combine(s.data, "obb");
+			Directory.CreateDirectory(Host.expansionFolder);
+			if (android)
+			{
+				File.WriteAllBytes(Path.Combine(Host.expansionFolder, "main.3.game.obb"), new byte[8]);
+				File.WriteAllBytes(Path.Combine(Host.expansionFolder, "patch.3.game.obb"), new byte[8]);
+			}
+			Scene.Add<StartupScript>("Startup");
 			s.Run(1);
 			Assert.Equal(new[] { "EntryPoint" }, s.levels);
 		}

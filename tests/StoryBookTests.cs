@@ -92,9 +92,11 @@ public class StoryBookTests
 			Assert.Equal("4", m.pageNumRight.text);
 			Assert.True(m.buttonTurnLeft.activeSelf && !m.buttonTurnRight.activeSelf);
 
+			Texture2D firstPicture = m.picSprite.sprite2D.texture;
 			m.titleInput.value = "My dog";
 			m.TurnLeft();
 			s.Frames(1);
+			Assert.True(firstPicture == null);
 			Assert.Equal("T0", m.titleInput.value);
 			Assert.Equal(640, m.picSprite.sprite2D.rect.width);
 			Assert.Equal("1", m.pageNumLeft.text);

@@ -184,8 +184,8 @@ public class WishTreeTests
 			Assert.Null(tree.GetComponent<UI2DSprite>().sprite2D);
 			Assert.False(tree.GetComponent<Collider2D>().enabled);
 			Assert.NotNull(tree.GetComponent<UIDragScrollView>());
-			Assert.Equal(2, m.scrollView.transform.childCount);
-			Assert.Equal(3 * 2725, m.scrollView.transform.GetChild(1).localPosition.x);
+			Assert.Equal(1, m.scrollView.transform.childCount);
+			Assert.Equal(2 * 2725, m.scrollView.transform.GetChild(0).localPosition.x);
 			Assert.False(m.wishContainer.activeSelf);
 
 			tree.HandlePlantTap();

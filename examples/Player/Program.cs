@@ -16,8 +16,9 @@ static class Program
 		string name = args.Length > 0 ? args[0] : "Sam";
 		string folder = args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
 
-		// The installed app: its data folder and its main expansion file.
+		// The installed app on an Android device: its data folder and its main expansion file.
 		Host.Reset(Path.Combine(folder, "data"));
+		Host.android = true;
 		Directory.CreateDirectory(Host.persistentDataPath);
 		Host.expansionFolder = Path.Combine(folder, "obb");
 		Directory.CreateDirectory(Host.expansionFolder);

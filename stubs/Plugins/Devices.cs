@@ -16,10 +16,10 @@ namespace UrbanAirship
 	}
 }
 
-/// <summary>Not Android here; the expansion files are those found in the host's expansion folder.</summary>
+/// <summary>Android when the host says so; the expansion files are those found in the host's expansion folder.</summary>
 public static class GooglePlayDownloader
 {
-	public static bool RunningOnAndroid() { return false; }
+	public static bool RunningOnAndroid() { return Host.android; }
 	public static string GetExpansionFilePath() { return Host.expansionFolder; }
 	public static string GetMainOBBPath(string expansionFilePath) { return Find(expansionFilePath, "main."); }
 	public static string GetPatchOBBPath(string expansionFilePath) { return Find(expansionFilePath, "patch."); }

@@ -37,6 +37,8 @@ namespace UnityEngine
 		public static string persistentDataPath = System.IO.Path.GetTempPath();
 		/// <summary>Where the expansion (OBB) files of the installed app lie.</summary>
 		public static string expansionFolder;
+		/// <summary>Whether the host plays an Android device (off by default).</summary>
+		public static bool android;
 		public static int screenWidth = 1024, screenHeight = 768;
 		public static Vector3 mousePosition;
 		public static bool mouseDown;
@@ -52,7 +54,7 @@ namespace UnityEngine
 			objects.Clear(); invokes.Clear(); routines.Clear(); pendingDestroy.Clear(); resources.Clear(); layers.Clear();
 			PlayerPrefs.prefs.Clear();
 			pendingLevel = null; pendingOperation = null; SceneHook = null;
-			persistentDataPath = dataPath; expansionFolder = null;
+			persistentDataPath = dataPath; expansionFolder = null; android = false;
 			screenWidth = 1024; screenHeight = 768; mousePosition = Vector3.zero; mouseDown = false;
 			Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0;
 			Random.InitState(1);

@@ -1,7 +1,7 @@
 // Stand-in of the iTween plug-in. A small working replacement with only the members the game scripts
 // call: a tween is a component on the tweened object that runs on the host's frames and calls its
-// callbacks by name (on the tweened object unless a target is given). Keys are matched without case;
-// unknown keys are ignored. Every ease type moves linearly here.
+// callbacks by name, with their params (on the tweened object unless a target is given). Keys are
+// matched without case; unknown keys are ignored. Every ease type moves linearly here.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -97,7 +97,7 @@ public class iTween : MonoBehaviour
 		}
 		if (f < 1) return;
 		Finish();
-		Callback("oncomplete", null);
+		Callback("oncomplete", args["oncompleteparams"]);
 	}
 
 	/// <summary>A newer tween of the same kind on the object replaces a running one.</summary>
