@@ -140,7 +140,7 @@ public class HomesTests
 		}
 	}
 
-	static RoomDesigner Room_()
+	static RoomDesigner Designer()
 	{
 		RoomDesigner r = Scene.Add<RoomDesigner>("RoomDesigner");
 		r.roomitemPrefab = Host.Prefab("RoomItem");
@@ -172,7 +172,7 @@ public class HomesTests
 		using (Scene s = new Scene())
 		{
 			s.Profile("Anna");
-			RoomDesigner r = Room_();
+			RoomDesigner r = Designer();
 			s.Frames(1);
 			Assert.Equal(48, r.colourItemsContainer.childCount);
 			Assert.Equal(r.GetColours()[5], r.colourItemsContainer.GetChild(5).GetComponent<UI2DSprite>().color);
@@ -190,7 +190,7 @@ public class HomesTests
 		using (Scene s = new Scene())
 		{
 			s.Profile("Anna");
-			RoomDesigner r = Room_();
+			RoomDesigner r = Designer();
 			s.Frames(1);
 			Color colour = r.colourItemsContainer.GetChild(7).GetComponent<UI2DSprite>().color;
 			Scene.Drop(r.colourItemsContainer.GetChild(7), "wall2", Vector3.zero);
@@ -211,7 +211,7 @@ public class HomesTests
 			r.GoToMyHomes();
 			Assert.True(s.RunUntilLevel("MyHomesMap"));
 
-			RoomDesigner again = Room_();
+			RoomDesigner again = Designer();
 			s.Frames(1);
 			Assert.Equal(new Vector3(5, 6), Room.GetChild(0).localPosition);
 			Assert.Equal(colour.r, again.wall2.color.r, 2);
